@@ -2,6 +2,9 @@ using UnityEngine;
 
 public partial class visibleCol : MonoBehaviour
 {
+	EdgeCollider2D thisCollider;
+	Vector2[] points;
+	Vector3 _t;
 	void Start()
 	{
 		thisCollider = GetComponent("EdgeCollider2D") as EdgeCollider2D;

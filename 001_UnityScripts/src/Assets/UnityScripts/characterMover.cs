@@ -81,6 +81,7 @@ public class characterMover : MonoBehaviour
             this.sceneController.isFadingOut = false;
             this.disableMovement = false;
             this.animator.SetInteger("Held", 0);
+            this.carrying = false;
         }
 
         if (!this.sceneController.isFadingOut && this.useCount == 3)

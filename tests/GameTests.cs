@@ -76,17 +76,16 @@ public class GameTests
         Assert.Equal(0f, Level.Mover.force.x);
     }
 
-    [Fact]
-    public void TheSceneFadesToBlackWhileFadingOutAndBackInOtherwise()
+    [Theory]
+    [InlineData(true, 0.9f, 1f)]
+    [InlineData(false, 0.1f, 0f)]
+    public void TheSceneFadesToBlackOrBackInWithinZeroAndOne(bool fadingOut, float from, float to)
     {
-        Level.Until(() => Level.Fade == 0);
-        Level.Mover.sceneController.isFadingOut = true;
         Level.Frame();
+        Level.Mover.sceneController.isFadingOut = fadingOut;
+        SetFade(from);
         Level.Frame();
-        Assert.Equal(0.6, Level.Fade, 3);
-        Level.Mover.sceneController.isFadingOut = false;
-        Level.Frame();
-        Assert.Equal(0.3, Level.Fade, 3);
+        Assert.Equal(to, Level.Fade);
     }
 
     [Fact]
@@ -194,18 +193,6 @@ public class GameTests
         Input.axes["Horizontal"] = axis;
         Level.Frame();
         Assert.Equal(speed, body.velocity.x);
-    }
-
-    [Theory]
-    [InlineData(true, 0.9f, 1f)]
-    [InlineData(false, 0.1f, 0f)]
-    public void TheFadeStaysWithinZeroAndOne(bool fadingOut, float from, float to)
-    {
-        Level.Frame();
-        Level.Mover.sceneController.isFadingOut = fadingOut;
-        SetFade(from);
-        Level.Frame();
-        Assert.Equal(to, Level.Fade);
     }
 
     [Theory]

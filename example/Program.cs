@@ -69,7 +69,8 @@ public static class Level
     static GameObject[] seen = [];
     public static GameObject Player => GameObject.Find("Player");
     public static characterMover Mover => Player.GetComponent<characterMover>();
-    public static int Held => Player.GetComponent<Animator>().GetInteger("Held");
+    public static Animator Animator => Player.GetComponent<Animator>();
+    public static int Held => Animator.GetInteger("Held");
     public static float Fade => Mover.sceneController.fadeImage.color.a;
     public static bool? Talking => GameObject.Find("Granny(Clone)")?.GetComponent<Animator>().GetBool("isTalking");
 
@@ -124,9 +125,8 @@ public static class Level
     {
         var live = (GameObject[])UnityEngine.Object.FindObjectsOfType(typeof(GameObject));
         var at = Player.transform;
-        var animator = Player.GetComponent<Animator>();
         Console.WriteLine($"== {step} | level {Application.loadedLevelName ?? "first"}, at ({at.position.x}, {at.position.y}, {at.position.z}) facing {(at.localScale.x < 0 ? "left" : "right")}, force x {Mover.force.x}"
-            + $" | Held {Held} State {animator.GetInteger("State")} Action {animator.GetInteger("Action")} | Granny talking {Talking?.ToString() ?? "-"} | fade {Fade:0.##}"
+            + $" | Held {Held} State {Animator.GetInteger("State")} Action {Animator.GetInteger("Action")} | Granny talking {Talking?.ToString() ?? "-"} | fade {Fade:0.##}"
             + $" | +[{string.Join(", ", live.Except(seen).Select(g => g.name))}] -[{string.Join(", ", seen.Except(live).Select(g => g.name))}] | gizmo lines {Gizmos.lines.Count}");
         seen = live;
     }

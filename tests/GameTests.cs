@@ -16,8 +16,7 @@ public class GameTests
         Level.LayOut();
     }
 
-    static Animator Anim => Level.Player.GetComponent<Animator>();
-    static int State => Anim.GetInteger("State");
+    static int State => Level.Animator.GetInteger("State");
     static Vector3 At => Level.Player.transform.position;
 
     static void PickUp(string name, int held)
@@ -31,9 +30,9 @@ public class GameTests
     static void Sweep()
     {
         Level.Frame(press: "Interact");
-        Assert.Equal(1, Anim.GetInteger("Action"));
+        Assert.Equal(1, Level.Animator.GetInteger("Action"));
         Level.Frame(release: "Interact");
-        Assert.Equal(0, Anim.GetInteger("Action"));
+        Assert.Equal(0, Level.Animator.GetInteger("Action"));
     }
 
     static void SetFade(float alpha) => Level.Mover.sceneController.fadeImage.color = new Color(0, 0, 0, alpha);
@@ -222,7 +221,7 @@ public class GameTests
         Level.Frame("cNode01", "Interact");
         Level.Frame("cNode01", release: "Interact");
         Assert.False(Level.Mover.disableMovement || Level.Mover.sceneController.isFadingOut);
-        Assert.Equal((0, 0, 0, null), (Level.Held, Anim.GetInteger("Action"), Level.Mover.useCount, GameObject.Find("Missed(Clone)")));
+        Assert.Equal((0, 0, 0, null), (Level.Held, Level.Animator.GetInteger("Action"), Level.Mover.useCount, GameObject.Find("Missed(Clone)")));
     }
 
     [Theory]

@@ -52,9 +52,12 @@ public class GameTests
         Assert.Equal((1f, 0), (Level.Fade, State));
         Application.LoadLevel("Table");
         Level.LayOut();
+        new GameObject("Tile");
+        new GameObject("Tile");
         Level.Frame();
         Assert.Same(player, Level.Player);
-        Assert.Single((GameObject[])UnityEngine.Object.FindObjectsOfType(typeof(GameObject)), g => g.name == "Player");
+        var live = (GameObject[])UnityEngine.Object.FindObjectsOfType(typeof(GameObject));
+        Assert.Equal((1, 2), (live.Count(g => g.name == "Player"), live.Count(g => g.name == "Tile")));
     }
 
     [Fact]

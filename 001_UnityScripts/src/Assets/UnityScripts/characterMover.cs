@@ -12,7 +12,7 @@ public class characterMover : MonoBehaviour
         this.nameList = new global::System.Collections.ArrayList();
         foreach (global::UnityEngine.GameObject j in allObjects)
         {
-            if (this.nameList.Contains(j.name)) global::UnityEngine.Object.Destroy(j);
+            if (this.nameList.Contains(j.name) && j.GetComponent<characterMover>() != null) global::UnityEngine.Object.Destroy(j);
             else this.nameList.Add(j.name);
         }
 

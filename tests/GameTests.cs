@@ -69,7 +69,7 @@ public class GameTests
         Assert.Equal((-18f, -1f, 1), (Level.Mover.force.x, Level.Player.transform.localScale.x, State));
         Input.axes["Horizontal"] = 0;
         Level.Frame();
-        Assert.Equal(0, State);
+        Assert.Equal((0, true), (State, Level.Player.GetComponent<Rigidbody2D>().isKinematic));
         Input.axes["Horizontal"] = 1;
         Level.Frame();
         Assert.Equal((18f, 1f, 1), (Level.Mover.force.x, Level.Player.transform.localScale.x, State));

@@ -120,7 +120,7 @@ public class characterMover : MonoBehaviour
         if (!(this.GetComponent<global::UnityEngine.Rigidbody2D>().velocity.x >= -this.maxSpeed)) this.gameObject.GetComponent<global::UnityEngine.Rigidbody2D>().AddForce(this.force * -1);
         this.gameObject.GetComponent<global::UnityEngine.Rigidbody2D>().AddForce(this.force);
         global::UnityEngine.Debug.Log(this.gameObject.GetComponent<global::UnityEngine.Rigidbody2D>().velocity.y);
-        if (this.gameObject.GetComponent<global::UnityEngine.Rigidbody2D>().velocity.y < -this.velocityStrictness || (this.gameObject.GetComponent<global::UnityEngine.Rigidbody2D>().velocity.y > this.velocityStrictness || this.isClimbing != 0 || !global::Boo.Lang.Runtime.RuntimeServices.ToBool(this.groundedOverride))) this.isGrounded = false;
+        if (this.gameObject.GetComponent<global::UnityEngine.Rigidbody2D>().velocity.y < -this.velocityStrictness || (this.gameObject.GetComponent<global::UnityEngine.Rigidbody2D>().velocity.y > this.velocityStrictness || this.isClimbing != 0 || global::Boo.Lang.Runtime.RuntimeServices.ToBool(this.groundedOverride))) this.isGrounded = false;
         else this.isGrounded = true;
         if (this.disableMovement) this.force = new global::UnityEngine.Vector2(0, 0);
         global::UnityEngine.Debug.Log(this.sceneController.fadeImage.color.a);

@@ -146,7 +146,7 @@ public class GameTests
         Level.Frame("cNode03");
         Assert.Equal((0, 1f, 0.64f, 0f, true), (State, body.gravityScale, box.size.y, box.offset.y, Level.Mover.groundedOverride));
         Level.Frame(exit: "cNode03");
-        Assert.Equal(false, Level.Mover.groundedOverride);
+        Assert.False(Level.Mover.groundedOverride);
     }
 
     [Fact]

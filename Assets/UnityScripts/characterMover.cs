@@ -114,13 +114,13 @@ public class characterMover : MonoBehaviour
             this.gameObject.GetComponent<global::UnityEngine.Rigidbody2D>().velocity = velocity;
         }
 
-        if (global::UnityEngine.Input.GetAxis("Horizontal") != 0 || !this.isGrounded || global::Boo.Lang.Runtime.RuntimeServices.ToBool(this.groundedOverride)) this.gameObject.GetComponent<global::UnityEngine.Rigidbody2D>().isKinematic = false;
+        if (global::UnityEngine.Input.GetAxis("Horizontal") != 0 || !this.isGrounded || this.groundedOverride) this.gameObject.GetComponent<global::UnityEngine.Rigidbody2D>().isKinematic = false;
         else this.gameObject.GetComponent<global::UnityEngine.Rigidbody2D>().isKinematic = true;
         if (!(this.GetComponent<global::UnityEngine.Rigidbody2D>().velocity.x <= this.maxSpeed)) this.gameObject.GetComponent<global::UnityEngine.Rigidbody2D>().AddForce(this.force * -1);
         if (!(this.GetComponent<global::UnityEngine.Rigidbody2D>().velocity.x >= -this.maxSpeed)) this.gameObject.GetComponent<global::UnityEngine.Rigidbody2D>().AddForce(this.force * -1);
         this.gameObject.GetComponent<global::UnityEngine.Rigidbody2D>().AddForce(this.force);
         global::UnityEngine.Debug.Log(this.gameObject.GetComponent<global::UnityEngine.Rigidbody2D>().velocity.y);
-        if (this.gameObject.GetComponent<global::UnityEngine.Rigidbody2D>().velocity.y < -this.velocityStrictness || (this.gameObject.GetComponent<global::UnityEngine.Rigidbody2D>().velocity.y > this.velocityStrictness || this.isClimbing != 0 || global::Boo.Lang.Runtime.RuntimeServices.ToBool(this.groundedOverride))) this.isGrounded = false;
+        if (this.gameObject.GetComponent<global::UnityEngine.Rigidbody2D>().velocity.y < -this.velocityStrictness || (this.gameObject.GetComponent<global::UnityEngine.Rigidbody2D>().velocity.y > this.velocityStrictness || this.isClimbing != 0 || this.groundedOverride)) this.isGrounded = false;
         else this.isGrounded = true;
         if (this.disableMovement) this.force = new global::UnityEngine.Vector2(0, 0);
         global::UnityEngine.Debug.Log(this.sceneController.fadeImage.color.a);
@@ -297,7 +297,7 @@ public class characterMover : MonoBehaviour
     public bool isHanging;
     public bool isDoor;
     public int isClimbing;
-    public object groundedOverride;
+    public bool groundedOverride;
     public bool disableMovement;
     public bool isDoneFading;
     public bool carrying;

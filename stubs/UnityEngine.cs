@@ -63,8 +63,6 @@ public class GameObject : Object
     public Transform transform => GetComponent<Transform>();
     public static GameObject Find(string name) => scene.Find(g => g.name == name);
     public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
-    public Component GetComponent(Type type) => components.Find(type.IsInstanceOfType);
-    public Component GetComponent(string type) => components.Find(c => c.GetType().Name == type);
     public T AddComponent<T>() where T : Component, new() => (T)Attach(new T());
 
     Component Attach(Component c)
@@ -91,7 +89,6 @@ public class Component : Object
     public Transform transform => gameObject.transform;
     public override string name { get => gameObject.name; set => gameObject.name = value; }
     public T GetComponent<T>() => gameObject.GetComponent<T>();
-    public Component GetComponent(string type) => gameObject.GetComponent(type);
     internal virtual Component Copy() => (Component)MemberwiseClone();
 }
 

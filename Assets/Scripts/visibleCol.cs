@@ -7,7 +7,7 @@ public partial class visibleCol : MonoBehaviour
 	Vector3 _t;
 	void Start()
 	{
-		thisCollider = GetComponent("EdgeCollider2D") as EdgeCollider2D;
+		thisCollider = GetComponent<EdgeCollider2D>();
 		points = thisCollider.points;
 		_t = thisCollider.transform.position;
 	}

@@ -20,7 +20,7 @@ public class characterMover : MonoBehaviour
         position.z = 0;
         this.transform.position = position;
         this.gameObject.GetComponent<global::UnityEngine.Rigidbody2D>().fixedAngle = true;
-        this.animator = (this.gameObject.GetComponent(typeof(global::UnityEngine.Animator)) as global::UnityEngine.Animator);
+        this.animator = this.gameObject.GetComponent<global::UnityEngine.Animator>();
         global::UnityEngine.Color fadeColor = this.sceneController.fadeImage.color;
         fadeColor.a = 1;
         this.sceneController.fadeImage.color = fadeColor;
@@ -53,8 +53,8 @@ public class characterMover : MonoBehaviour
     }
     public virtual void Update()
     {
-        if ((this.granny == null)) this.granny = global::UnityEngine.GameObject.Find("Granny");
-        this.sceneController = (global::UnityEngine.GameObject.Find("Panel").GetComponent("sceneController") as sceneController);
+        if (this.granny == null) this.granny = global::UnityEngine.GameObject.Find("Granny");
+        this.sceneController = global::UnityEngine.GameObject.Find("Panel").GetComponent<sceneController>();
         if (this.animator.GetInteger("Held") == 1 && global::UnityEngine.Input.GetButtonDown("Interact") && this.animator.GetInteger("Action") != 1)
         {
             this.animator.SetInteger("Action", 1);

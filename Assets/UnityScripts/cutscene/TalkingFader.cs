@@ -7,7 +7,7 @@ public class TalkingFader : MonoBehaviour
 {
     public virtual void Start()
     {
-        this.animator = (global::UnityEngine.GameObject.Find("Granny(Clone)").GetComponent(typeof(global::UnityEngine.Animator)) as global::UnityEngine.Animator);
+        this.animator = global::UnityEngine.GameObject.Find("Granny(Clone)").GetComponent<global::UnityEngine.Animator>();
         this.gameObject.transform.SetParent(global::UnityEngine.GameObject.Find("Panel").transform);
         global::UnityEngine.Color startColor = this.GetComponent<global::UnityEngine.UI.Image>().color;
         startColor.a = 0;

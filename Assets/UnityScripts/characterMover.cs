@@ -75,7 +75,7 @@ public class characterMover : MonoBehaviour
             }
         }
 
-        if (!(this.sceneController.fadeImage.color.a < 1) && this.useCount == 3)
+        if (this.sceneController.fadeImage.color.a >= 1 && this.useCount == 3)
         {
             global::UnityEngine.Object.Destroy(global::UnityEngine.GameObject.Find("Granny(Clone)"));
             this.sceneController.isFadingOut = false;
@@ -87,18 +87,18 @@ public class characterMover : MonoBehaviour
         if (!this.sceneController.isFadingOut && this.useCount == 3)
         {
             this.sceneController.FadeIn();
-            if (!(this.sceneController.fadeImage.color.a > 0)) this.useCount = 0;
+            if (this.sceneController.fadeImage.color.a <= 0) this.useCount = 0;
         }
 
         if (this.isClimbing == 0 && !this.disableMovement) this.force.x = global::UnityEngine.Input.GetAxis("Horizontal") * this.speedFactor;
-        if (!(global::UnityEngine.Input.GetAxis("Horizontal") >= 0))
+        if (global::UnityEngine.Input.GetAxis("Horizontal") < 0)
         {
             global::UnityEngine.Vector3 scale = this.gameObject.transform.localScale;
             scale.x = -1;
             this.gameObject.transform.localScale = scale;
         }
 
-        if (!(global::UnityEngine.Input.GetAxis("Horizontal") <= 0))
+        if (global::UnityEngine.Input.GetAxis("Horizontal") > 0)
         {
             global::UnityEngine.Vector3 scale = this.gameObject.transform.localScale;
             scale.x = 1;
@@ -116,8 +116,8 @@ public class characterMover : MonoBehaviour
 
         if (global::UnityEngine.Input.GetAxis("Horizontal") != 0 || !this.isGrounded || this.groundedOverride) this.gameObject.GetComponent<global::UnityEngine.Rigidbody2D>().isKinematic = false;
         else this.gameObject.GetComponent<global::UnityEngine.Rigidbody2D>().isKinematic = true;
-        if (!(this.GetComponent<global::UnityEngine.Rigidbody2D>().velocity.x <= this.maxSpeed)) this.gameObject.GetComponent<global::UnityEngine.Rigidbody2D>().AddForce(this.force * -1);
-        if (!(this.GetComponent<global::UnityEngine.Rigidbody2D>().velocity.x >= -this.maxSpeed)) this.gameObject.GetComponent<global::UnityEngine.Rigidbody2D>().AddForce(this.force * -1);
+        if (this.GetComponent<global::UnityEngine.Rigidbody2D>().velocity.x > this.maxSpeed) this.gameObject.GetComponent<global::UnityEngine.Rigidbody2D>().AddForce(this.force * -1);
+        if (this.GetComponent<global::UnityEngine.Rigidbody2D>().velocity.x < -this.maxSpeed) this.gameObject.GetComponent<global::UnityEngine.Rigidbody2D>().AddForce(this.force * -1);
         this.gameObject.GetComponent<global::UnityEngine.Rigidbody2D>().AddForce(this.force);
         global::UnityEngine.Debug.Log(this.gameObject.GetComponent<global::UnityEngine.Rigidbody2D>().velocity.y);
         if (this.gameObject.GetComponent<global::UnityEngine.Rigidbody2D>().velocity.y < -this.velocityStrictness || (this.gameObject.GetComponent<global::UnityEngine.Rigidbody2D>().velocity.y > this.velocityStrictness || this.isClimbing != 0 || this.groundedOverride)) this.isGrounded = false;
@@ -139,7 +139,7 @@ public class characterMover : MonoBehaviour
             if (!this.sceneController.isFadingOut && this.useCount != 3) this.sceneController.FadeIn();
         }
 
-        if (!(this.sceneController.fadeImage.color.a < 1) && other.name == "Broom")
+        if (this.sceneController.fadeImage.color.a >= 1 && other.name == "Broom")
         {
             this.animator.SetInteger("Held", 1);
             this.carrying = true;
@@ -159,7 +159,7 @@ public class characterMover : MonoBehaviour
             if (!this.sceneController.isFadingOut && this.useCount != 3) this.sceneController.FadeIn();
         }
 
-        if (!(this.sceneController.fadeImage.color.a < 1) && other.name == "magnoliablossom")
+        if (this.sceneController.fadeImage.color.a >= 1 && other.name == "magnoliablossom")
         {
             this.animator.SetInteger("Held", 2);
             this.gameObject.GetComponent<global::UnityEngine.Rigidbody2D>().isKinematic = false;
@@ -210,7 +210,7 @@ public class characterMover : MonoBehaviour
         {
             this.disableMovement = true;
             if (this.sceneController.fadeImage.color.a == 0) this.sceneController.isFadingOut = true;
-            if (!(this.sceneController.fadeImage.color.a < 1))
+            if (this.sceneController.fadeImage.color.a >= 1)
             {
                 global::UnityEngine.Application.LoadLevel("Magnolia");
                 if (characterMover.startPos == 0)
@@ -225,7 +225,7 @@ public class characterMover : MonoBehaviour
         {
             this.disableMovement = true;
             if (this.sceneController.fadeImage.color.a == 0) this.sceneController.isFadingOut = true;
-            if (!(this.sceneController.fadeImage.color.a < 0.9f))
+            if (this.sceneController.fadeImage.color.a >= 0.9f)
             {
                 global::UnityEngine.Application.LoadLevel("Table");
                 this.gameObject.transform.position = new global::UnityEngine.Vector2(3.541f, 0.478456f);
@@ -237,7 +237,7 @@ public class characterMover : MonoBehaviour
         {
             this.disableMovement = true;
             if (this.sceneController.fadeImage.color.a == 0) this.sceneController.isFadingOut = true;
-            if (!(this.sceneController.fadeImage.color.a < 1))
+            if (this.sceneController.fadeImage.color.a >= 1)
             {
                 global::UnityEngine.Application.LoadLevel("Spring");
                 this.gameObject.transform.position = new global::UnityEngine.Vector2(0.42f, 0.478456f);
@@ -249,7 +249,7 @@ public class characterMover : MonoBehaviour
         {
             this.disableMovement = true;
             if (this.sceneController.fadeImage.color.a == 0) this.sceneController.isFadingOut = true;
-            if (!(this.sceneController.fadeImage.color.a < 1))
+            if (this.sceneController.fadeImage.color.a >= 1)
             {
                 global::UnityEngine.Application.LoadLevel("Table");
                 this.gameObject.transform.position = new global::UnityEngine.Vector2(1.46f, 0.456f);
@@ -261,7 +261,7 @@ public class characterMover : MonoBehaviour
         {
             this.disableMovement = true;
             if (this.sceneController.fadeImage.color.a == 0) this.sceneController.isFadingOut = true;
-            if (!(this.sceneController.fadeImage.color.a < 1))
+            if (this.sceneController.fadeImage.color.a >= 1)
             {
                 global::UnityEngine.Application.LoadLevel("Cliff");
                 this.gameObject.transform.position = new global::UnityEngine.Vector2(7.549982f, 1.1811f);
@@ -273,7 +273,7 @@ public class characterMover : MonoBehaviour
         {
             this.disableMovement = true;
             if (this.sceneController.fadeImage.color.a == 0) this.sceneController.isFadingOut = true;
-            if (!(this.sceneController.fadeImage.color.a < 1))
+            if (this.sceneController.fadeImage.color.a >= 1)
             {
                 this.gameObject.transform.position = new global::UnityEngine.Vector2(-0.977f, 1.128f);
                 global::UnityEngine.Application.LoadLevel("Magnolia");

@@ -15,7 +15,7 @@ public class TalkingFader : MonoBehaviour
     }
     public virtual void Update()
     {
-        if (!(this.GetComponent<global::UnityEngine.UI.Image>().color.a >= 1) && !this.fadedIn)
+        if (this.GetComponent<global::UnityEngine.UI.Image>().color.a < 1 && !this.fadedIn)
         {
             global::UnityEngine.Color inColor = this.GetComponent<global::UnityEngine.UI.Image>().color;
             inColor.a = inColor.a + 0.4f * global::UnityEngine.Time.deltaTime;
@@ -28,7 +28,7 @@ public class TalkingFader : MonoBehaviour
             global::UnityEngine.Color outColor = this.GetComponent<global::UnityEngine.UI.Image>().color;
             outColor.a = outColor.a - 0.4f * global::UnityEngine.Time.deltaTime;
             this.GetComponent<global::UnityEngine.UI.Image>().color = outColor;
-            if (!(this.GetComponent<global::UnityEngine.UI.Image>().color.a >= 0))
+            if (this.GetComponent<global::UnityEngine.UI.Image>().color.a < 0)
             {
                 global::UnityEngine.Object.Destroy(this.gameObject);
                 if (this.animator.GetBool("isTalking")) this.animator.SetBool("isTalking", false);

@@ -40,8 +40,6 @@ public class characterMover : MonoBehaviour
         {
             global::UnityEngine.Vector3 startPosition = this.transform.position;
             startPosition.x = -0.922f;
-            this.transform.position = startPosition;
-            startPosition = this.transform.position;
             startPosition.y = 1.252f;
             this.transform.position = startPosition;
             global::UnityEngine.Vector3 startScale = this.transform.localScale;

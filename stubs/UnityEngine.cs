@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine (not rebuilt): only the members the scripts call, plus the host's side
-// (keys, frame time, prefabs, drawn gizmo lines and one frame of the player loop), working as jobs.md says.
+// (keys, frame time, prefabs, drawn gizmo lines and one frame of the player loop).
 using System.Reflection;
 
 namespace UnityEngine;

@@ -37,7 +37,7 @@ public class GameTests
 
     static void SetFade(float alpha) => Level.Mover.sceneController.fadeImage.color = new Color(0, 0, 0, alpha);
 
-    // Jobs, one test each, in jobs.md's order.
+    // What the game does, one test each.
     [Theory]
     [InlineData(1, 3.653f, 0.5f)]
     [InlineData(2, -0.922f, 1.252f)]
@@ -183,7 +183,7 @@ public class GameTests
         Assert.Equal([(new Vector3(1, 2), new Vector3(2, 2), Color.blue), (new Vector3(2, 2), new Vector3(2, 3), Color.blue)], Gizmos.lines);
     }
 
-    // The rules and branches the jobs rest on.
+    // The rules and branches those rest on.
     [Theory]
     [InlineData(1, 30)]
     [InlineData(-1, -30)]

@@ -23,7 +23,7 @@ Level.Frame("Broom", "Interact");
 Level.Until(() => Level.Held == 1, "Broom");
 Level.Show("Interact at the broom: at full black the broom is held, Granny cloned");
 Level.Until(() => Level.Fade == 0);
-Level.Show("faded back in");
+Level.Show("faded back in, the broom in hand");
 for (var sweep = 1; sweep <= 3; sweep++)
 {
     Level.Frame(press: "Interact");
@@ -38,7 +38,7 @@ for (var sweep = 1; sweep <= 3; sweep++)
 Level.Until(() => Level.Held == 0);
 Level.Show("third sweep: at full black Granny leaves, broom put away");
 Level.Until(() => Level.Mover.useCount == 0);
-Level.Show("faded back in");
+Level.Show("faded back in after the third sweep");
 Level.Frame("magnoliablossom", "Interact");
 Level.Until(() => Level.Held == 2, "magnoliablossom");
 Level.Show("Interact at the blossom: at full black it is held");
